@@ -134,7 +134,7 @@ public class ConfigEventHandler : MonoBehaviour {
     {
         if (type == 0)
         {
-            CoinStore.SetActive(true);
+            AnimateWhileEnabeling(CoinStore);
         }
         else if (type == 1)
         {
@@ -153,6 +153,7 @@ public class ConfigEventHandler : MonoBehaviour {
         {
             betValue += inc;
             betText.text = "" + betValue;
+            PlayerPrefs.SetInt("bet", betValue);
         }
     }
 

@@ -56,6 +56,14 @@ public class GameContoller : MonoBehaviour {
 		PlayerPrefs.SetInt("turnMoved",1);
 		mode = PlayerPrefs.GetInt("mode");
 
+		// Names typed in the configuration; slot i is players[i] before InitializePlayer's swap.
+		string playerName = "playerName";
+		for (int i = 0; i < playerCount; i++)
+		{
+			playerName += i;
+			PlayerController pc = players[i].GetComponent<PlayerController>();
+			pc.name = PlayerPrefs.GetString(playerName, pc.name);
+		}
 		
 		InitializePlayer(playerCount);
 		num = 0;

@@ -58,7 +58,7 @@ public class GameContollerOnline : MonoBehaviour {
 		preTurn=0;
 		counterFlag = -1;
 		timerType = TimerType.Dice;
-		betAmount = PlayerPrefs.GetFloat("bet");
+		betAmount = PlayerPrefs.GetInt("bet");
 		PlayerPrefs.SetInt("repeatTurn",0);
 		playerTurn = -1;
 		playerCount = 0;
@@ -532,8 +532,7 @@ public class GameContollerOnline : MonoBehaviour {
 
 	public void FinishGame(int wId)//winner id/temp id 
 	{
-		// Reads the key "TeamMode", while the rest of this class reads "isTeamMode".
-		if(PlayerPrefs.GetInt("TeamMode") == 1)
+		if(PlayerPrefs.GetInt("isTeamMode") == 1)
 		{
 			FinishTeamPlayerGame(wId);
 		}
@@ -624,8 +623,8 @@ public class GameContollerOnline : MonoBehaviour {
 		{
 			// The rank is used directly as an index into winnerNames, so each rank must be below
 			// its length.
-			int rank = players[i].GetComponent<PlayerController>().GetRank();
-			winnerNames[rank].text = players[i].GetComponent<PlayerController>().GetName();
+			int rank = players[i].GetComponent<PlayerControllerOnline>().GetRank();
+			winnerNames[rank].text = players[i].GetComponent<PlayerControllerOnline>().GetName();
 		}
 		gameOverPanel.SetActive(true);
 	}
@@ -659,14 +658,13 @@ public class GameContollerOnline : MonoBehaviour {
 
 	public bool DesrtroyPiece(Vector3 v, string calleeTag)
 	{
-		// The result reflects only the last opponent checked, because each loop pass overwrites
-		// it.
+		// True when any opponent lost a piece; every opponent is asked.
 		isdestroyed = false;
 		for(int i=0; i<playerCount; i++)
 		{
 			if(!players[i].gameObject.CompareTag(calleeTag))
 			{
-				isdestroyed = players[i].gameObject.GetComponent<PlayerControllerOnline>().DestroyPiece(v);
+				isdestroyed = players[i].gameObject.GetComponent<PlayerControllerOnline>().DestroyPiece(v) || isdestroyed;
 			}
 		}
 		return isdestroyed;
@@ -719,6 +717,10 @@ public class GameContollerOnline : MonoBehaviour {
 	/// </summary>
 	void Update()
 	{
+		if(procesingPanel != null && PlayerPrefs.GetInt("allReady") == 1)
+		{
+			procesingPanel.SetActive(false);
+		}
 		if(counterFlag != -1)
 		{
 			counterImage.fillAmount -= 0.10f * Time.deltaTime;

@@ -6,12 +6,14 @@ public class MatchMaker : MonoBehaviour {
 	private NetworkManager manager;
 
 	/// <summary>
-	/// Unity does not call OnStart on its own; it runs only if invoked explicitly.
+	/// Starts the matchmaker and lists the matches; the manager's OnMatchList joins or creates one.
 	/// </summary>
-	void OnStart()
+	void Start()
 	{
 		print("Launching MM...");
 		manager = GameObject.Find("NetworkManager").GetComponent<NetworkManagerChild>();
+		manager.StartMatchMaker();
+		manager.matchMaker.ListMatches(0, 20, "", true, 0, 0, manager.OnMatchList);
 		print("MatchMaker Started!");
 	}
 }

@@ -37,8 +37,7 @@ public class NetworkManagerChild : NetworkManager {
 				{
 					gc.SetFeedback("Creating a match...");
 					// The match name uses the current list count, so names can repeat between
-					// clients. The stake is read with GetInt while the game controller reads it
-					// with GetFloat.
+					// clients.
 					matchMaker.CreateMatch("Match"+matchList.Count, 2, true, "", "", "", 0, PlayerPrefs.GetInt("bet"), OnMatchCreate);
 				}
 				else if(playerCount == 4)
