@@ -333,7 +333,7 @@ public static class Scenes
         for (int i = 0; i < seats; i++)
         {
             gc.messagePanels[i] = Obj("MessagePanel" + (i + 1), canvas.transform, null, false);
-            Label("Message" + (i + 1), gc.messagePanels[i].transform);
+            gc.messagePanels[i].AddComponent<Text>();
         }
         gc.messageListView = Obj("MessageList", canvas.transform);
         gc.messageTemplate = Obj("MessageTemplate", prefabs.transform);

@@ -31,6 +31,21 @@ namespace UnityEngine
             foreach (Action action in due)
                 action();
             NetworkBehaviour.DeliverHooks(Scripts().OfType<NetworkBehaviour>());
+            StartScripts();
+            foreach (MonoBehaviour script in Scripts().Where(s => s.started).ToList())
+                if (Running(script))
+                    Call(script, "Update", null);
+            iTween.Step(Time.deltaTime);
+            foreach (Coroutine c in coroutines.ToList())
+                if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy || !c.Step(Time.deltaTime))
+                    coroutines.Remove(c);
+            // A new scene's scripts start before anything can touch it.
+            if (SceneManager.LoadPending())
+                StartScripts();
+        }
+
+        static void StartScripts()
+        {
             foreach (MonoBehaviour script in Scripts().Where(s => !s.started && s.enabled).ToList())
             {
                 if (!script.started && Running(script))
@@ -39,14 +54,6 @@ namespace UnityEngine
                     Call(script, "Start", null);
                 }
             }
-            foreach (MonoBehaviour script in Scripts().Where(s => s.started).ToList())
-                if (Running(script))
-                    Call(script, "Update", null);
-            iTween.Step(Time.deltaTime);
-            foreach (Coroutine c in coroutines.ToList())
-                if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy || !c.Step(Time.deltaTime))
-                    coroutines.Remove(c);
-            SceneManager.LoadPending();
         }
 
         /// <summary>Clears the scene and all kept state, as a fresh start of the player.</summary>

@@ -47,15 +47,16 @@ namespace UnityEngine.SceneManagement
             LoadScene(buildOrder[sceneBuildIndex]);
         }
 
-        internal static void LoadPending()
+        internal static bool LoadPending()
         {
             if (pending == null)
-                return;
+                return false;
             string scene = active = pending;
             pending = null;
             foreach (GameObject go in Engine.objects.Where(o => o.transform.parent == null && !o.keepOnLoad).ToList())
                 Object.Destroy(go);
             Engine.Build(() => loader(scene));
+            return true;
         }
 
         internal static void Reset()
