@@ -166,6 +166,19 @@ public class OnlineGameTests : GameTest
         Assert.Equal("OnlineWelcomeScene", Scene());
     }
 
+    [Theory]
+    [InlineData(0, "GreenDice")]
+    [InlineData(1, "YellowDice")]
+    public void AFinishedPlayersTurn_IsPassedOn_ButInATeamMatchItStillRollsForItsPartner(int team, string next)
+    {
+        StartMatch(4, 2, team);
+        Player(1).isFinished = true;
+
+        Roll("BlueDice", 2);
+
+        Assert.True(Dice(next).isDiceActive);
+    }
+
     [Fact]
     public void TeamMatch_PairsOppositeSeats_AndEndsWhenBothPartnersAreHome()
     {

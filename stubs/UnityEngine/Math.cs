@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-        public override string ToString() { return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")"; }
     }
 
     public struct Vector3
@@ -60,8 +58,6 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-        public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
-
         public static Quaternion Euler(Vector3 euler)
         {
             return Axis(0, 1, 0, euler.y) * Axis(1, 0, 0, euler.x) * Axis(0, 0, 1, euler.z);
@@ -78,11 +74,14 @@ namespace UnityEngine
         {
             get
             {
-                double sinX = Math.Clamp(2 * (w * x - y * z), -1, 1);
-                double ex = Math.Asin(sinX);
+                // From the rotation matrix of y * x * z; with x at +-90 degrees z is taken as 0.
+                double m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
+                double cosX = Math.Sqrt(m10 * m10 + m11 * m11);
+                double ex = Math.Atan2(2 * (w * x - y * z), cosX);
+                if (cosX < 1e-6)
+                    return new Vector3(Degrees(ex), Degrees(Math.Atan2(2 * (w * y - x * z), 1 - 2 * (y * y + z * z))), 0);
                 double ey = Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
-                double ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
-                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+                return new Vector3(Degrees(ex), Degrees(ey), Degrees(Math.Atan2(m10, m11)));
             }
         }
 
@@ -115,7 +114,6 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
         public static Color white { get { return new Color(1, 1, 1, 1); } }
 

@@ -136,11 +136,6 @@ namespace UnityEngine
             GameObject go = target as GameObject ?? ((Component)target).gameObject;
             go.transform.root.gameObject.keepOnLoad = true;
         }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
     }
 
     public sealed class GameObject : Object
@@ -152,8 +147,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] types)
         {
@@ -359,8 +352,6 @@ namespace UnityEngine
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
         public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
