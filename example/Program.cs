@@ -27,6 +27,19 @@ public static class Host
     /// <summary>Runs one command and then one frame; false once the player should stop.</summary>
     public static bool Run(string line)
     {
+        try
+        {
+            return Command(line);
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("cannot read \"" + line + "\": " + e.Message);
+            return !quit;
+        }
+    }
+
+    static bool Command(string line)
+    {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
             return !quit;

@@ -29,7 +29,7 @@ namespace UnityEngine
             List<Action> due = later;
             later = new List<Action>();
             foreach (Action action in due)
-                action();
+                Guard(action);
             NetworkBehaviour.DeliverHooks(Scripts().OfType<NetworkBehaviour>());
             StartScripts();
             foreach (MonoBehaviour script in Scripts().Where(s => s.started).ToList())
@@ -37,7 +37,7 @@ namespace UnityEngine
                     Call(script, "Update", null);
             iTween.Step(Time.deltaTime);
             foreach (Coroutine c in coroutines.ToList())
-                if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy || !c.Step(Time.deltaTime))
+                if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy || !Guard(() => c.Step(Time.deltaTime)))
                     coroutines.Remove(c);
             // A new scene's scripts start before anything can touch it.
             if (SceneManager.LoadPending())
@@ -68,6 +68,25 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Facebook.Unity.FB.IsInitialized = false;
             SceneManagement.SceneManager.Reset();
+        }
+
+        /// <summary>As in Unity, a script's exception is logged and the frame goes on.</summary>
+        static void Guard(Action action)
+        {
+            Guard(() => { action(); return true; });
+        }
+
+        static bool Guard(Func<bool> step)
+        {
+            try
+            {
+                return step();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                return false;
+            }
         }
 
         static IEnumerable<MonoBehaviour> Scripts()
@@ -143,7 +162,6 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                // As in Unity, a script's exception is logged and the frame goes on.
                 Debug.LogException(e.InnerException);
             }
             return true;
