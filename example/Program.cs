@@ -14,13 +14,17 @@ public static class Host
 
     static bool quit;
 
-    /// <summary>Starts the player as Unity does: registers the scenes and loads build index 0.</summary>
+    /// <summary>
+    /// Starts the player as Unity does: registers the scenes, loads build index 0 and runs its
+    /// first frame, so that what the scene asked for at its start has answered.
+    /// </summary>
     public static void Start(bool testPanel)
     {
         quit = false;
         Application.quitting += () => quit = true;
         Scenes.Register(testPanel);
         SceneManager.LoadScene(0);
+        Engine.Frame(FrameTime);
         Engine.Frame(FrameTime);
     }
 

@@ -21,11 +21,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
@@ -279,7 +274,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
         public bool CompareTag(string tag) { return owner.CompareTag(tag); }
     }
