@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop: the host (example/) and the tests call Frame to run one
 // frame: calls due from the last frame, SyncVar hooks, Start, Update, tweens, coroutines, then a
-// scene load asked for during the frame.
+// scene load asked for during the frame, whose scripts start at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,7 +46,7 @@ namespace UnityEngine
 
         static void StartScripts()
         {
-            foreach (MonoBehaviour script in Scripts().Where(s => !s.started && s.enabled).ToList())
+            foreach (MonoBehaviour script in Scripts().Where(s => !s.started).ToList())
             {
                 if (!script.started && Running(script))
                 {
