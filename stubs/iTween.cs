@@ -76,13 +76,12 @@ public class iTween
     {
         foreach (iTween tween in running.ToList())
         {
-            if (tween.target.destroyed || deltaTime == 0)
+            if (tween.target.destroyed)
             {
-                if (tween.target.destroyed || !Engine.objects.Contains(tween.target))
-                    running.Remove(tween);
+                running.Remove(tween);
                 continue;
             }
-            if (!tween.target.activeInHierarchy)
+            if (deltaTime == 0 || !tween.target.activeInHierarchy)
                 continue;
             tween.elapsed += deltaTime;
             if (tween.elapsed < tween.time)
