@@ -462,13 +462,13 @@ public class PieceHandler : MonoBehaviour {
 		return false;
 	}
 	/// <summary>
-	/// Offers this roll as a move if it is legal. Pieces in the yard need a six, and the move may
-	/// not go past square 57.
+	/// Offers this roll as a move if it is legal. Pieces in the yard need a six, and the move (half
+	/// the roll for a master-mode joint) may not go past square 57.
 	/// </summary>
 	public void SetActive(int stepsToMove)
 	{
 		GetComponent<SpriteRenderer>().sortingOrder = 99;
-		if (stepsToMove > 0  && pos+stepsToMove < 58)
+		if (stepsToMove > 0  && pos + (isJoint && gameMode == 1 ? stepsToMove / 2 : stepsToMove) < 58)
 		{
 			if (stepsToMove == 6 || isAlive)
 			{
@@ -605,7 +605,12 @@ public class PieceHandler : MonoBehaviour {
 			}
 
 
-			GetComponentInParent<PlayerController>().ActivatePieces(); // Reveal Active Objects amoung pieces
+			// Of a joint that moved, only the tapped piece's partner activates the player, so that the
+			// turn is handed on once.
+			if (jointMoved)
+				jointMoved = false;
+			else
+				GetComponentInParent<PlayerController>().ActivatePieces(); // Reveal Active Objects amoung pieces
 			
 		}
 		

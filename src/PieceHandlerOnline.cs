@@ -310,6 +310,7 @@ public class PieceHandlerOnline : NetworkBehaviour
                 jointMoved = true;
                 if (joint != null)
                 {
+                    joint.GetComponent<PieceHandlerOnline>().jointMoved = true;
                     joint.GetComponent<PieceHandlerOnline>().movePiece(move / 2);
                 }
             }
@@ -381,7 +382,7 @@ public class PieceHandlerOnline : NetworkBehaviour
         /*
          * On exit of piece..any piece can be activated. so only checking for, stepsToMove > 0
          */
-        if (stepsToMove > 0 && pos + stepsToMove < 58)
+        if (stepsToMove > 0 && pos + (isJoint && gameMode == 1 ? stepsToMove / 2 : stepsToMove) < 58)
         {
             GetComponent<SpriteRenderer>().sortingOrder = 99;
             if (stepsToMove == 6 || isAlive)
@@ -485,7 +486,12 @@ public class PieceHandlerOnline : NetworkBehaviour
                 {
                     GetComponentInParent<PlayerControllerOnline>().setCanGoHome(); //set all the pieces go home permission
                 }
-                if (GetComponentInParent<PlayerControllerOnline>().isLocalPlayer || (PlayerPrefs.GetInt("isTeamMode") == 1 && GetComponentInParent<PlayerControllerOnline>().currentTurn == GetComponentInParent<PlayerControllerOnline>().partnerId))
+                // Both pieces of a joint that moved are marked, and the two may settle in either
+                // order: the one that settles last activates the player, so the turn is handed on once.
+                GameObject joint = GetComponentInParent<PlayerControllerOnline>().GetJointPiece(this.gameObject);
+                bool jointStillMoving = jointMoved && joint != null && joint.GetComponent<PieceHandlerOnline>().jointMoved;
+                jointMoved = false;
+                if (!jointStillMoving && (GetComponentInParent<PlayerControllerOnline>().isLocalPlayer || (PlayerPrefs.GetInt("isTeamMode") == 1 && GetComponentInParent<PlayerControllerOnline>().currentTurn == GetComponentInParent<PlayerControllerOnline>().partnerId)))
                 {
                     GetComponentInParent<PlayerControllerOnline>().ActivatePieces();
                 }

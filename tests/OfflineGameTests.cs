@@ -143,4 +143,41 @@ public class OfflineGameTests : GameTest
         near.SetActive(1);
         Assert.True(near.isActive);
     }
+
+    /// <summary>Master mode: Blue's pieces 1 and 2 form a joint on this square.</summary>
+    static void MasterJoint(int pos)
+    {
+        PlayerPrefs.SetInt("playerCount", 2);
+        PlayerPrefs.SetInt("mode", 1);
+        Load("GamePlay");
+        Place("BluePiece1", pos);
+        Place("BluePiece2", pos);
+        Find("BluePlayer").GetComponent<PlayerController>().MakeJoint(Find("BluePiece1"));
+    }
+
+    [Fact]
+    public void MasterJoint_MovesHalfTheRollEach_AndHandsTheTurnOnOnce()
+    {
+        MasterJoint(3);
+
+        Roll("BlueDice", 4);
+        Run("tap BluePiece1", "wait 1");
+
+        Assert.Equal(new[] { 5, 5 }, new[] { Piece("BluePiece1").pos, Piece("BluePiece2").pos });
+        Assert.Equal(1, Find("GameController").GetComponent<GameContoller>().playerTurn);
+        Assert.True(DiceLit("GreenDice"));
+        Assert.False(DiceLit("BlueDice"));
+    }
+
+    [Fact]
+    public void MasterJoint_InTheHomeColumn_CanUseARollThatTakesItHalfwayHome()
+    {
+        MasterJoint(55);
+
+        Roll("BlueDice", 4);
+        Run("tap BluePiece1", "wait 1");
+
+        Assert.True(Piece("BluePiece1").isFinished);
+        Assert.True(Piece("BluePiece2").isFinished);
+    }
 }

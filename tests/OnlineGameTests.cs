@@ -97,6 +97,22 @@ public class OnlineGameTests : GameTest
     }
 
     [Fact]
+    public void MasterJoint_TappedOnItsSecondPiece_HandsTheTurnOnOnce()
+    {
+        StartMatch(2, 1);
+        Place("BluePiece1", 3);
+        Place("BluePiece2", 3);
+        Player(0).MakeJoint(Piece("BluePiece1").gameObject);
+
+        Roll("BlueDice", 4);
+        Run("tap BluePiece2(Clone)", "wait 1.5");
+
+        Assert.Equal(new[] { 5, 5 }, new[] { Piece("BluePiece1").pos, Piece("BluePiece2").pos });
+        Assert.True(Dice("GreenDice").isDiceActive);
+        Assert.False(Dice("BlueDice").isDiceActive);
+    }
+
+    [Fact]
     public void Countdowns_ThatRunOut_RollTheDiceAndMoveAPiece()
     {
         StartMatch(2);
