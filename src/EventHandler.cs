@@ -110,6 +110,7 @@ public class EventHandler : MonoBehaviour
     //Mechanisms !!
     public void Play1On1()
     {
+        PlayerPrefs.SetInt("playerCount", 2);
         SceneManager.LoadScene("Modified1On1");
     }
 

@@ -590,8 +590,9 @@ public class GameContollerOnline : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// The team ends when both partners have finished; the finishing pair shares rank 1 and the
-	/// first unranked player and their partner share rank 2.
+	/// The team ends when both partners have finished; the finishing pair takes places 0 and 1 (the
+	/// partner that finished first, then this player), and the first unranked player and their
+	/// partner places 2 and 3, so that the panel lists all four, winners first.
 	/// </summary>
 	private void FinishTeamPlayerGame(int wId)
 	{
@@ -599,13 +600,14 @@ public class GameContollerOnline : MonoBehaviour {
 		playerController.rank = globalRank++;
 		if(players[playerController.partnerId].GetComponent<PlayerControllerOnline>().isFinished)
 		{
-			playerController.rank = players[playerController.partnerId].GetComponent<PlayerControllerOnline>().rank = 1;
+			players[playerController.partnerId].GetComponent<PlayerControllerOnline>().rank = 0;
+			playerController.rank = 1;
 			for(int i=0; i<playerCount; i++)
 			{
 				if(players[i].GetComponent<PlayerControllerOnline>().rank == -1)
 				{
 					players[i].GetComponent<PlayerControllerOnline>().rank = 2;
-					players[players[i].GetComponent<PlayerControllerOnline>().partnerId].GetComponent<PlayerControllerOnline>().rank = 2;
+					players[players[i].GetComponent<PlayerControllerOnline>().partnerId].GetComponent<PlayerControllerOnline>().rank = 3;
 					break;
 				}
 			}

@@ -231,6 +231,9 @@ public class PlayerControllerOnline : NetworkBehaviour
         }
         else {
             print("Activated pieces are: " + actCount);
+            // Each roll still to be played gets its own countdown, after which MoveRandom plays it.
+            GetGameController().ResetTimer(TimerType.Piece);
+            GetGameController().StartTimer();
         }
     }
 

@@ -58,6 +58,18 @@ public class OnlineGameTests : GameTest
     }
 
     [Fact]
+    public void MainMenuPlay1On1_OpensATwoSeatMatch_AfterAFourPlayerConfiguration()
+    {
+        NewProfile("Bo");
+        PlayerPrefs.SetInt("playerCount", 4);
+        Load("OnlineWelcomeScene");
+        Run("call EventHandler Play1On1", "wait 0.2", "call NetworkManager Start", "wait 0.2");
+
+        Assert.Equal("greenpiece", Player(1).tag);
+        Assert.True(Dice("BlueDice").isDiceActive);
+    }
+
+    [Fact]
     public void Turns_ASixBringsAPieceOutAndRollsAgain_ThenThePieceMovesAndTheTurnPasses()
     {
         StartMatch(2);
@@ -113,7 +125,7 @@ public class OnlineGameTests : GameTest
     }
 
     [Fact]
-    public void Countdowns_ThatRunOut_RollTheDiceAndMoveAPiece()
+    public void Countdowns_ThatRunOut_RollTheDiceAndPlayEachRollLeft()
     {
         StartMatch(2);
         Run("set TestDice 6", "wait 11");
@@ -126,6 +138,13 @@ public class OnlineGameTests : GameTest
         for (int i = 1; i <= 4; i++)
             moved += Piece("BluePiece" + i).pos;
         Assert.Equal(1, moved);
+
+        Run("wait 11");
+        moved = 0;
+        for (int i = 1; i <= 4; i++)
+            moved += Piece("BluePiece" + i).pos;
+        Assert.Equal(4, moved);
+        Assert.True(Dice("GreenDice").isDiceActive);
     }
 
     [Fact]
@@ -207,6 +226,6 @@ public class OnlineGameTests : GameTest
         Run("tap BluePiece1(Clone)", "wait 1.5");
 
         Assert.NotNull(Find("GameOverPanel"));
-        Assert.Equal(new[] { 1, 2, 1, 2 }, new[] { Player(0).rank, Player(1).rank, Player(2).rank, Player(3).rank });
+        Assert.Equal(new[] { "Green", "Blue", "Yellow", "Red" }, new[] { TextOf("Winner1"), TextOf("Winner2"), TextOf("Winner3"), TextOf("Winner4") });
     }
 }
