@@ -108,14 +108,15 @@ public class ConfigEventHandler : MonoBehaviour {
         SceneManager.LoadScene(PlayerPrefs.GetInt("previousScene"));
     }
     /// <summary>
-    /// Shrinking to zero sends "Disable" to the target itself, not to this handler.
+    /// Once shrunk, "Disable" goes to this handler, which switches the target off.
     /// </summary>
     private void Animate(GameObject gob, Vector3 scale) {
         iTween.ScaleTo(gob, iTween.Hash(
             "scale", scale, "time", aniTime,
             "easetype", iTween.EaseType.easeOutBounce, "islocal", true,
             "oncomplete", "Disable",
-            "oncompleteparams", gob));
+            "oncompleteparams", gob,
+            "oncompletetarget", gameObject));
     }
     /// <summary>
     /// The object is activated before scaling so the tween can run on it.

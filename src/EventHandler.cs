@@ -89,9 +89,9 @@ public class EventHandler : MonoBehaviour
 
     void Animate(GameObject gob, Vector3 scale)
     {
-        // The close animation calls Disable with the panel once done, so panels are only
-        // deactivated after shrinking to the target scale.
-        iTween.ScaleTo(gob, iTween.Hash("scale", scale, "time", aniTime, "easetype", iTween.EaseType.easeOutBounce, "islocal", true, "oncomplete", "Disable", "oncompleteparams", gob));
+        // The close animation calls this handler's Disable with the panel once done, so panels are
+        // only deactivated after shrinking to the target scale.
+        iTween.ScaleTo(gob, iTween.Hash("scale", scale, "time", aniTime, "easetype", iTween.EaseType.easeOutBounce, "islocal", true, "oncomplete", "Disable", "oncompleteparams", gob, "oncompletetarget", gameObject));
     }
 
     /// <summary>

@@ -303,7 +303,7 @@ public class GameContoller : MonoBehaviour {
 		Animate(ExitPanel, Vector3.zero);
 	}
 	/// <summary>
-	/// Scales the object to the given size, then Disable deactivates it.
+	/// Scales the object to the given size, then this controller's Disable deactivates it.
 	/// </summary>
 	void Animate(GameObject gob, Vector3 scale)
 	{
@@ -312,7 +312,8 @@ public class GameContoller : MonoBehaviour {
 	   "easetype", iTween.EaseType.easeOutBounce,
 	   "islocal", true,
 		"oncomplete", "Disable",
-	   "oncompleteparams", gob));
+	   "oncompleteparams", gob,
+	   "oncompletetarget", gameObject));
 	}
 	/// <summary>
 	/// Scales to full size; the caller must activate the object first, as ConfirmExit does.

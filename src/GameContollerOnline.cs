@@ -697,13 +697,14 @@ public class GameContollerOnline : MonoBehaviour {
 	}
 	public void CancelExit()
 	{
-		// Scales the panel to zero, and iTween calls Disable on completion to deactivate it.
+		// Scales the panel to zero, and iTween calls this controller's Disable on completion to
+		// deactivate it.
 		Animate(ExitPanel, Vector3.zero);
 	}
 	private void Animate(GameObject gob, Vector3 scale)
 	{
 		iTween.ScaleTo(gob, iTween.Hash("scale", scale, "time", aniTime, "easetype", iTween.EaseType.easeOutBounce,
-		                                "islocal", true, "oncomplete", "Disable", "oncompleteparams", gob));
+		                                "islocal", true, "oncomplete", "Disable", "oncompleteparams", gob, "oncompletetarget", gameObject));
 	}
 	private void AnimateWhileEnabeling(GameObject obj)
 	{

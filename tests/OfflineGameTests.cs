@@ -58,7 +58,7 @@ public class OfflineGameTests : GameTest
         Assert.NotNull(Find("PlayerSlot4"));
 
         Run("call ConfigEventHandler OpenStore 0", "wait 0.6", "call ConfigEventHandler CloseStore 0", "wait 0.6");
-        Assert.Equal(Vector3.zero, Find("CoinStore").transform.localScale);
+        Assert.Null(Find("CoinStore"));
         Run("call ConfigEventHandler OpenStore 0", "wait 0.6");
         Assert.Equal(Vector3.one, Find("CoinStore").transform.localScale);
     }

@@ -82,6 +82,28 @@ public class ProfileTests : GameTest
     }
 
     [Fact]
+    public void MainMenuPanel_IsSwitchedOffOnceClosed_AndOpensAgainAtFullSize()
+    {
+        NewProfile("Bo");
+        Load("OnlineWelcomeScene");
+        Run("call EventHandler OpenSetting", "wait 0.6", "call EventHandler CloseSettings", "wait 0.6");
+        Assert.Null(Find("Settings"));
+
+        Run("call EventHandler OpenSetting", "wait 0.6");
+        Assert.Equal(Vector3.one, Find("Settings").transform.localScale);
+    }
+
+    [Fact]
+    public void MainMenuPanel_ReopenedWhileClosing_StaysOpen()
+    {
+        NewProfile("Bo");
+        Load("OnlineWelcomeScene");
+        Run("call EventHandler OpenSetting", "wait 0.6", "call EventHandler CloseSettings", "wait 0.2", "call EventHandler OpenSetting", "wait 0.6");
+
+        Assert.Equal(Vector3.one, Find("Settings").transform.localScale);
+    }
+
+    [Fact]
     public void SettingsToggles_LoadTheKeptSettingsAndChangeThem_AndTheDiceVibrateOnlyWhenOn()
     {
         SettingsManager.settings.vibrate = false;
