@@ -127,8 +127,12 @@ public static class Host
         Toggle toggle = t.GetComponent<Toggle>();
         if (toggle != null)
             line += toggle.isOn ? " [on]" : " [off]";
+        if (t.localPosition != Vector3.zero)
+            line += " at " + t.localPosition;
         if (t.localScale != Vector3.one)
             line += " scale " + t.localScale;
+        if (t.localRotation.eulerAngles != Vector3.zero)
+            line += " rotation " + t.localRotation.eulerAngles;
         Console.WriteLine(line);
         foreach (Transform child in t)
             Show(child, indent + "  ");

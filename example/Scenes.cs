@@ -349,6 +349,9 @@ public static class Scenes
             GameObject player = Obj(seated[p] + "PlayerPrefab", prefabs.transform, PieceTag(seated[p]));
             player.AddComponent<PlayerControllerOnline>().name = seated[p];
             Dice(seated[p], player.transform, true, null);
+            // The player's profile, beside its yard, which SetOrientation finds by its tag.
+            Vector3 yard = yards[ColourIndex(seated[p])];
+            Obj(seated[p] + "Profile", player.transform, seated[p].ToLower() + "profile").transform.localPosition = new Vector3(yard.x, yard.y * 1.6f);
             gc.players[p] = player;
         }
 

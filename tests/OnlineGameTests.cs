@@ -215,6 +215,20 @@ public class OnlineGameTests : GameTest
     }
 
     [Fact]
+    public void Orientation_InAFourPlayerMatch_TurnsTheBoardPlayersAndProfiles_AndShiftsTheChatPanels()
+    {
+        StartMatch(4);
+        Run("show");
+
+        string shown = output.ToString();
+        Assert.Contains("Board rotation (0.00, 0.00, 90.00)", shown);
+        Assert.Contains("clientPlayer0 rotation (0.00, 0.00, 90.00)", shown);
+        Assert.Contains("BlueProfile at (-8.44, -5.27, 0.00) rotation (0.00, 180.00, 90.00)", shown);
+        Assert.Contains("RedProfile at (-8.44, 5.27, 0.00) rotation (0.00, 180.00, 270.00)", shown);
+        Assert.Equal(new[] { 3, 0, 1, 2 }, new[] { Player(0).messagePanelId, Player(1).messagePanelId, Player(2).messagePanelId, Player(3).messagePanelId });
+    }
+
+    [Fact]
     public void TeamMatch_PairsOppositeSeats_AndEndsWhenBothPartnersAreHome()
     {
         StartMatch(4, 2, 1);
