@@ -19,6 +19,14 @@ public class OnlineGameTests : GameTest
         return Find(name + "(Clone)").GetComponent<PieceHandlerOnline>();
     }
 
+    static int BlueSquaresMoved()
+    {
+        int moved = 0;
+        for (int i = 1; i <= 4; i++)
+            moved += Piece("BluePiece" + i).pos;
+        return moved;
+    }
+
     static void Place(string name, int pos)
     {
         PieceHandlerOnline ph = Piece(name);
@@ -134,16 +142,10 @@ public class OnlineGameTests : GameTest
         Run("set TestDice 3", "wait 14");
         Assert.Equal(3, Dice("BlueDice").num);
         Run("wait 11");
-        int moved = 0;
-        for (int i = 1; i <= 4; i++)
-            moved += Piece("BluePiece" + i).pos;
-        Assert.Equal(1, moved);
+        Assert.Equal(1, BlueSquaresMoved());
 
         Run("wait 11");
-        moved = 0;
-        for (int i = 1; i <= 4; i++)
-            moved += Piece("BluePiece" + i).pos;
-        Assert.Equal(4, moved);
+        Assert.Equal(4, BlueSquaresMoved());
         Assert.True(Dice("GreenDice").isDiceActive);
     }
 
