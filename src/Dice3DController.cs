@@ -44,8 +44,9 @@ public class Dice3DController : MonoBehaviour {
 	/// </summary>
 	public void OnCompleteAnimation()
 	{
-		// dice must be 1 to 6 here or the lookup goes out of range.
-		transform.eulerAngles = rotations[dice-1];
+		// Only 1 to 6 have a face; another test value keeps the spin's rotation and is still passed on.
+		if(dice > 0 && dice < 7)
+			transform.eulerAngles = rotations[dice-1];
 
 		// The caller may be an offline or an online dice controller; whichever is attached gets
 		// the callback.

@@ -89,6 +89,10 @@ public class OfflineGameTests : GameTest
         Run("tap BluePiece2", "wait 0.5");
         Assert.Equal(1, Piece("BluePiece2").pos);
         Assert.True(DiceLit("GreenDice"));
+
+        // A test value with no face on the die is still played: no piece can use it, so the turn passes.
+        Roll("GreenDice", 0);
+        Assert.True(DiceLit("BlueDice"));
     }
 
     [Fact]
