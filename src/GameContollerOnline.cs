@@ -361,9 +361,7 @@ public class GameContollerOnline : MonoBehaviour {
 			playerCount++;
 		}
 		players[tempId] = player;
-		// The id is taken from playerCount - 1 rather than tempId, so a re-added player gets the
-		// id of the last slot.
-		players[tempId].GetComponent<PlayerControllerOnline>().SetId(playerCount - 1);
+		players[tempId].GetComponent<PlayerControllerOnline>().SetId(tempId);
 		players[tempId].GetComponent<PlayerControllerOnline>().ToggleDice(false);
 		if(PlayerPrefs.GetInt("isTeamMode")==1)
 		{
@@ -372,7 +370,7 @@ public class GameContollerOnline : MonoBehaviour {
 			players[tempId].GetComponent<PlayerControllerOnline>().UpdatePartnerId((tempId+2)%pCount);
 			print("PlayerID is:"+tempId +" and Partner's Id is: "+((tempId+2)%pCount));
 		}
-		players[tempId].name = "clientPlayer" + (playerCount-1);
+		players[tempId].name = "clientPlayer" + tempId;
 		//-----------------------------------------------------
 		for(int i=1; i<playerCount; i++)
 		{

@@ -60,14 +60,14 @@ public class NetworkManagerChild : NetworkManager {
 		}
 	}
 	/// <summary>
-	/// Returns the index of the first match whose maxSize equals the wanted player count, or -1 if
-	/// none.
+	/// Returns the index of the first match whose maxSize equals the wanted player count and that
+	/// still has a free seat, or -1 if none.
 	/// </summary>
 	int GetAvailableMatch (List<MatchInfoSnapshot> matchList)// <current matches>
 	{
 		for (int i = 0; i < matchList.Count; i++)
 		{
-			if(matchList[i].maxSize == playerCount)
+			if(matchList[i].maxSize == playerCount && matchList[i].currentSize < matchList[i].maxSize)
 			{
 				return i;// current match index
 			}

@@ -1,4 +1,7 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The online game: every seat of a match is played on this machine.</summary>
@@ -63,6 +66,20 @@ public class OnlineGameTests : GameTest
         Assert.True(Dice("BlueDice").isDiceActive);
         Assert.False(Dice("GreenDice").isDiceActive);
         Assert.Null(Find("Processing"));
+    }
+
+    [Fact]
+    public void AFurtherDevice_FindsTheOnlyMatchFull_AndCreatesItsOwn()
+    {
+        StartMatch(2);
+        Run("call NetworkManager Start", "wait 0.2");
+
+        GameObject processing = SceneManager.GetActiveScene().GetRootGameObjects().First(o => o.name == "Processing");
+        Assert.Equal("Match created! Waiting for other players to join the Match...", processing.transform.Cast<Transform>().Single().GetComponent<Text>().text);
+        // Its host player is blue too, and in this one scene takes seat 0 again, with that seat's id.
+        GameObject seat0 = Find("GameController").GetComponent<GameContollerOnline>().players[0];
+        Assert.Equal(0, seat0.GetComponent<PlayerControllerOnline>().messagePanelId);
+        Assert.Equal("clientPlayer0", seat0.name);
     }
 
     [Fact]
