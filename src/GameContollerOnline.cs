@@ -575,6 +575,9 @@ public class GameContollerOnline : MonoBehaviour {
 				if(players[i].GetComponent<PlayerControllerOnline>().rank == -1)
 				{
 					players[i].GetComponent<PlayerControllerOnline>().rank = globalRank;
+					// The one left last has played the game too, and lost it.
+					if(players[i].GetComponent<PlayerControllerOnline>().isLocalPlayer)
+						PlayerProfile.pProfile.AddGameResult(0,mode);
 					break;
 				}
 			}

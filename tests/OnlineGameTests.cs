@@ -213,8 +213,9 @@ public class OnlineGameTests : GameTest
         Assert.Equal("Blue", TextOf("Winner1"));
         Assert.Equal("Green", TextOf("Winner2"));
         Assert.Equal(PlayerProfile.startingGold + 1800, PlayerProfile.pProfile.currentGold);
+        // Both seats are played on this device: Blue's win and Green's loss both count.
         Assert.Equal(1, PlayerProfile.pProfile.totalWon);
-        Assert.Equal(1, PlayerProfile.pProfile.twoPlayerGames);
+        Assert.Equal(2, PlayerProfile.pProfile.twoPlayerGames);
 
         Run("call GameController ReturnToLobby");
         Assert.Equal("OnlineWelcomeScene", Scene());
