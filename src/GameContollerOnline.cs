@@ -307,9 +307,8 @@ public class GameContollerOnline : MonoBehaviour {
 	/// </summary>
 	public Vector3 WorldToUI(Canvas canvas, Vector3 pos)
 	{
-		Vector3 temp = Camera.main.ScreenToWorldPoint(pos);
 		Vector2 vTemp;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform,temp, canvas.worldCamera, out vTemp);
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform,pos, canvas.worldCamera, out vTemp);
 		Vector3 result = canvas.transform.TransformPoint(vTemp);
 		return result;
 	}
