@@ -133,11 +133,11 @@ public class DiceControllerOnline : MonoBehaviour
             {
                 int partnerId = GetComponentInParent<PlayerControllerOnline>().partnerId;
                 PlayerControllerOnline pc = GameObject.Find("GameController").GetComponent<GameContollerOnline>().GetPartner(partnerId).GetComponent<PlayerControllerOnline>();
-                pc.CallCmdUpdateDice(num);
+                pc.CmdUpdateDice(num);
             }
             else
             {
-                GetComponentInParent<PlayerControllerOnline>().CallCmdUpdateDice(num);
+                GetComponentInParent<PlayerControllerOnline>().CmdUpdateDice(num);
             }
             PlayerPrefs.SetInt("dice", num);
         }
@@ -215,7 +215,7 @@ public class DiceControllerOnline : MonoBehaviour
             undoImage.fillAmount = 0;
             counterFlag = -1;
             // -2 is sent in place of a roll value to request an undo from the other clients.
-            GetComponentInParent<PlayerControllerOnline>().CallCmdUpdateDice(-2);
+            GetComponentInParent<PlayerControllerOnline>().CmdUpdateDice(-2);
         }
     }
     public int[] GetRemainingMoves()

@@ -267,15 +267,15 @@ public class GameContollerOnline : MonoBehaviour {
 			// The message is sent through whichever player object this client owns, since only the
 			// local player can issue commands.
 			if(players[0].GetComponent<PlayerControllerOnline>().isLocalPlayer){
-				players[0].GetComponent<PlayerControllerOnline>().CallCmdSendMessage(inputText.text);
+				players[0].GetComponent<PlayerControllerOnline>().CmdSendMessage(inputText.text);
 			}else if(players[1].GetComponent<PlayerControllerOnline>().isLocalPlayer){
-				players[1].GetComponent<PlayerControllerOnline>().CallCmdSendMessage(inputText.text);
+				players[1].GetComponent<PlayerControllerOnline>().CmdSendMessage(inputText.text);
 			}
 			else if(players[2].GetComponent<PlayerControllerOnline>().isLocalPlayer){
-				players[2].GetComponent<PlayerControllerOnline>().CallCmdSendMessage(inputText.text);
+				players[2].GetComponent<PlayerControllerOnline>().CmdSendMessage(inputText.text);
 			}
 			else if(players[3].GetComponent<PlayerControllerOnline>().isLocalPlayer){
-				players[3].GetComponent<PlayerControllerOnline>().CallCmdSendMessage(inputText.text);
+				players[3].GetComponent<PlayerControllerOnline>().CmdSendMessage(inputText.text);
 			}
 			inputPanel.SetActive(false);
 		}
@@ -500,12 +500,12 @@ public class GameContollerOnline : MonoBehaviour {
 	public void ChangeTurn(int nextMove)
 	{
 		playerTurn = nextMove;
-		players[0].GetComponent<PlayerControllerOnline>().NetworkcurrentTurn = playerTurn;
-		players[1].GetComponent<PlayerControllerOnline>().NetworkcurrentTurn = playerTurn;
+		players[0].GetComponent<PlayerControllerOnline>().currentTurn = playerTurn;
+		players[1].GetComponent<PlayerControllerOnline>().currentTurn = playerTurn;
 		if(playerCount > 2)
 		{
-			players[2].GetComponent<PlayerControllerOnline>().NetworkcurrentTurn = playerTurn;
-			players[3].GetComponent<PlayerControllerOnline>().NetworkcurrentTurn = playerTurn;
+			players[2].GetComponent<PlayerControllerOnline>().currentTurn = playerTurn;
+			players[3].GetComponent<PlayerControllerOnline>().currentTurn = playerTurn;
 		}
 		ResetTimer(TimerType.Dice);
 		StartTimer();

@@ -28,12 +28,6 @@ public class PlayerControllerOnline : NetworkBehaviour
     [SyncVar(hook = "OnTurnChange")]
     public int currentTurn = -1;
 
-    public int NetworkcurrentTurn
-    {
-        get { return currentTurn; }
-        set { currentTurn = value; }
-    }
-
     int[] moves;
     int currentMove;
     int totalMoves;
@@ -84,12 +78,8 @@ public class PlayerControllerOnline : NetworkBehaviour
         GetDice().SetDiceInteraction(interactive);
     }
 
-    public void CallCmdUpdateDice(int num)
-    {
-        CmdUpdateDice(num);
-    }
     [Command]
-    void CmdUpdateDice(int num)
+    public void CmdUpdateDice(int num)
     {
         RpcUpdateDice(num);
     }
@@ -105,12 +95,8 @@ public class PlayerControllerOnline : NetworkBehaviour
             GetDice().SetDice(num);
     }
 
-    public void CallCmdSendMessage(string msg)
-    {
-        CmdSendMessage(msg);
-    }
     [Command]
-    void CmdSendMessage(string msg)
+    public void CmdSendMessage(string msg)
     {
         RpcSendMessage(msg);
     }
