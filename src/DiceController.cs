@@ -110,9 +110,9 @@ public class DiceController : MonoBehaviour {
 
 	}
 
-	void RotateDice(int time)
+	void RotateDice(int num)
 	{
-		dice3D.GetComponent<Dice3DController>().RotateDice(time, gameObject);
+		dice3D.GetComponent<Dice3DController>().RotateDice(num, gameObject);
 	}
 
 	/// <summary>

@@ -203,9 +203,9 @@ public class DiceControllerOnline : MonoBehaviour
         }
     }
 
-    private void RotateDice(int time)
+    private void RotateDice(int num)
     {
-        dice3D.GetComponent<Dice3DController>().RotateDice(time, this.gameObject);
+        dice3D.GetComponent<Dice3DController>().RotateDice(num, this.gameObject);
     }
 
     public void UndoGameControllerCall()

@@ -173,10 +173,10 @@ public class GameContollerOnline : MonoBehaviour {
 			GameObject.Find("Board").transform.rotation = Quaternion.Euler(new Vector3(0,0, 180));
 			// Seat offset for a half turn: 2 seats on a 4-player board, 1 on a 2-player board.
 			// Example: with pCount 4, panel 1 becomes (1+2)%4 = 3.
-			int temp = 1;
+			int seatOffset = 1;
 			if(pCount == 4)
 			{
-				temp++;
+				seatOffset++;
 			}
 			for(int i=0; i<playerCount; i++)
 			{
@@ -184,7 +184,7 @@ public class GameContollerOnline : MonoBehaviour {
 				if(!pc.isOriented)
 				{
 					pc.RotatePlayer(new Vector3(0, 0, 180));
-					pc.messagePanelId = (pc.messagePanelId+ temp)%pCount;
+					pc.messagePanelId = (pc.messagePanelId+ seatOffset)%pCount;
 					pc.isOriented = true;
 				}
 			}
@@ -192,13 +192,13 @@ public class GameContollerOnline : MonoBehaviour {
 		else if(localPlayer == "redpiece" || localPlayer == "yellowpiece")
 		{
 			float angle = 90;
-			int temp = 1;
+			int seatOffset = 1;
 			if(localPlayer == "yellowpiece")
 			{
 				angle = 270;
 				// A 270 degree turn is three quarter-turns, so yellow shifts panels by 3; red at
 				// 90 degrees shifts by 1.
-				temp = 3;
+				seatOffset = 3;
 			}
 			GameObject.Find("Board").transform.rotation = Quaternion.Euler(new Vector3(0,0,angle));
 			GameObject playerProfile = GameObject.FindGameObjectWithTag("blueprofile");
@@ -212,7 +212,7 @@ public class GameContollerOnline : MonoBehaviour {
 					playerProfile.transform.localPosition = new Vector3(playerProfile.transform.localPosition.y, playerProfile.transform.localPosition.x);
 					playerProfile.transform.localRotation = Quaternion.Euler(new Vector3(0,180,90));
 					pc.isOriented = true;
-					pc.messagePanelId = (pc.messagePanelId+ temp)%pCount;
+					pc.messagePanelId = (pc.messagePanelId+ seatOffset)%pCount;
 				}
 			}
 			playerProfile = GameObject.FindGameObjectWithTag("greenprofile");
@@ -224,7 +224,7 @@ public class GameContollerOnline : MonoBehaviour {
 					playerProfile.transform.localPosition = new Vector3(playerProfile.transform.localPosition.y, playerProfile.transform.localPosition.x);
 					playerProfile.transform.localRotation = Quaternion.Euler(new Vector3(0,360, -90));
 					pc.isOriented = true;
-					pc.messagePanelId = (pc.messagePanelId+ temp)%pCount;
+					pc.messagePanelId = (pc.messagePanelId+ seatOffset)%pCount;
 				}
 			}
 			playerProfile = GameObject.FindGameObjectWithTag("redprofile");
@@ -236,7 +236,7 @@ public class GameContollerOnline : MonoBehaviour {
 					playerProfile.transform.localPosition = new Vector3(-playerProfile.transform.localPosition.y, -playerProfile.transform.localPosition.x);
 					playerProfile.transform.localRotation = Quaternion.Euler(new Vector3(0,180,-90));
 					pc.isOriented = true;
-					pc.messagePanelId = (pc.messagePanelId+ temp)%pCount;
+					pc.messagePanelId = (pc.messagePanelId+ seatOffset)%pCount;
 				}
 			}
 			playerProfile = GameObject.FindGameObjectWithTag("yellowprofile");
@@ -248,7 +248,7 @@ public class GameContollerOnline : MonoBehaviour {
 					playerProfile.transform.localPosition = new Vector3(-playerProfile.transform.localPosition.y, -playerProfile.transform.localPosition.x);
 					playerProfile.transform.localRotation = Quaternion.Euler(new Vector3(0,360,90));
 					pc.isOriented = true;
-					pc.messagePanelId = (pc.messagePanelId+ temp)%pCount;
+					pc.messagePanelId = (pc.messagePanelId+ seatOffset)%pCount;
 				}
 			}
 			// Unlike the green case, this loop does not check isOriented, so every player is

@@ -30,8 +30,8 @@ public class NetworkManagerChild : NetworkManager {
 			playerCount = PlayerPrefs.GetInt("playerCount");
 			// Joins the first listed match with the same size; the stake is not compared, only
 			// sent as a value when a match is created.
-			int a = GetAvailableMatch(matchList);
-			if (a == -1)
+			int matchIndex = GetAvailableMatch(matchList);
+			if (matchIndex == -1)
 			{
 				if(playerCount == 2)
 				{
@@ -51,7 +51,7 @@ public class NetworkManagerChild : NetworkManager {
 			}
 			else
 			{
-				matchMaker.JoinMatch(matchList[a].networkId, "", "", "", 0, 0, OnMatchJoined);
+				matchMaker.JoinMatch(matchList[matchIndex].networkId, "", "", "", 0, 0, OnMatchJoined);
 			}
 		}
 		else

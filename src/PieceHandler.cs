@@ -149,16 +149,16 @@ public class PieceHandler : MonoBehaviour {
 			path [index] = path [index - 1];
 			path [index].x = path [index - 1].x + stepConst;
 
-			int c = 1, d = -1;
+			int plusminus = 1, xSign = -1;
 
 			// Two mirror passes, x first and then y, cover the rest of the lap.
 			for (int i = 0; i < 2; i++) {//Blue Loop 4
 				for (int j = 1; j < 6 + 6 + 2; j++) {
-					path [index + j].x = d * path [index - j].x;
-					path [index + j].y = c * path [index - j].y;
+					path [index + j].x = xSign * path [index - j].x;
+					path [index + j].y = plusminus * path [index - j].y;
 				}
-				c = -1;
-				d = 1;
+				plusminus = -1;
+				xSign = 1;
 
 				index += 6 + 6 + 1;
 			}
@@ -209,15 +209,15 @@ public class PieceHandler : MonoBehaviour {
 			path [index] = path [index - 1];
 			path [index].x = path [index - 1].x - stepConst;
 
-			int b = 1, a = -1;
+			int plusminus = 1, xSign = -1;
 
 			for (int i = 0; i < 2; i++) {
 				for (int j = 1; j < 6 + 6 + 2; j++) {
-					path [index + j].x = a * path [index - j].x;
-					path [index + j].y = b * path [index - j].y;
+					path [index + j].x = xSign * path [index - j].x;
+					path [index + j].y = plusminus * path [index - j].y;
 				}
-				b = -1;
-				a = 1;
+				plusminus = -1;
+				xSign = 1;
 
 				index += 6 + 6 + 1;
 			}
@@ -268,15 +268,15 @@ public class PieceHandler : MonoBehaviour {
 			path [index] = path [index - 1];
 			path [index].y = path [index - 1].y + stepConst;
 
-			int b = -1, a = 1;
+			int plusminus = -1, xSign = 1;
 
 			for (int i = 0; i < 2; i++) {
 				for (int j = 1; j < 6 + 6 + 2; j++) {
-					path [index + j].x = a * path [index - j].x;
-					path [index + j].y = b * path [index - j].y;
+					path [index + j].x = xSign * path [index - j].x;
+					path [index + j].y = plusminus * path [index - j].y;
 				}
-				b = 1;
-				a = -1;
+				plusminus = 1;
+				xSign = -1;
 
 				index += 6 + 6 + 1;
 			}
@@ -327,15 +327,15 @@ public class PieceHandler : MonoBehaviour {
 			path [index] = path [index - 1];
 			path [index].y = path [index - 1].y - stepConst;
 
-			int b = -1, a = 1;
+			int plusminus = -1, xSign = 1;
 
 			for (int i = 0; i < 2; i++) {
 				for (int j = 1; j < 6 + 6 + 2; j++) {
-					path [index + j].x = a * path [index - j].x;
-					path [index + j].y = b * path [index - j].y;
+					path [index + j].x = xSign * path [index - j].x;
+					path [index + j].y = plusminus * path [index - j].y;
 				}
-				b = 1;
-				a = -1;
+				plusminus = 1;
+				xSign = -1;
 
 				index += 6 + 6 + 1;
 			}

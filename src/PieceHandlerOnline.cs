@@ -52,13 +52,13 @@ public class PieceHandlerOnline : NetworkBehaviour
      */
     void UpdatePath()
     {
-        for (int wait = 0; wait < path.Length; wait++)
+        for (int i = 0; i < path.Length; i++)
         {
-            if (wait == 0)
+            if (i == 0)
             {
-                path[wait] = gameObject.transform.localPosition;
+                path[i] = gameObject.transform.localPosition;
             }
-            path[wait].z = 0;
+            path[i].z = 0;
         }
         if (CompareTag("bluepiece"))
         {
@@ -176,10 +176,10 @@ public class PieceHandlerOnline : NetworkBehaviour
             }
             path[i].x = path[i - 1].x - stepConst;
             path[i].y = path[i - 1].y;
-            for (int wait = 1; wait < 12; wait++)
+            for (int it = 1; it < 12; it++)
             {
-                path[i + wait].x = -1 * path[i - wait].x;
-                path[i + wait].y = path[i - wait].y; ;
+                path[i + it].x = -1 * path[i - it].x;
+                path[i + it].y = path[i - it].y; ;
             }
             i += 12;
             path[i] = path[i - 1];
@@ -225,10 +225,10 @@ public class PieceHandlerOnline : NetworkBehaviour
             }
             path[i].x = path[i - 1].x + stepConst;
             path[i].y = path[i - 1].y;
-            for (int wait = 1; wait < 12; wait++)
+            for (int it = 1; it < 12; it++)
             {
-                path[i + wait].x = -1 * path[i - wait].x;
-                path[i + wait].y = path[i - wait].y;
+                path[i + it].x = -1 * path[i - it].x;
+                path[i + it].y = path[i - it].y;
             }
             i += 12;
             path[i] = path[i - 1];

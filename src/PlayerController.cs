@@ -289,9 +289,9 @@ public class PlayerController : MonoBehaviour
             PieceHandler ph = pieces[i].gameObject.GetComponent<PieceHandler>();
             if (ph.path[ph.pos].x == loc.x && ph.path[ph.pos].y == loc.y)
             {
-                bool test = pieces[i].gameObject.GetComponent<PieceHandler>().DestroyPiece(ph.pos);
-                print(test);
-                return test;
+                bool destroyed = pieces[i].gameObject.GetComponent<PieceHandler>().DestroyPiece(ph.pos);
+                print(destroyed);
+                return destroyed;
             }
         }
         return false;
