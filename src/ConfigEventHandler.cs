@@ -124,7 +124,7 @@ public class ConfigEventHandler : MonoBehaviour {
     private void AnimateWhileEnabeling(GameObject obj)
     {
         obj.SetActive(true);
-        iTween.ScaleTo(obj, iTween.Hash("scale", (Vector3.one), "time", aniTime, "easetype", iTween.EaseType.easeOutBounce));
+        iTween.ScaleTo(obj, iTween.Hash("scale", Vector3.one, "time", aniTime, "easetype", iTween.EaseType.easeOutBounce));
     }
     private void Disable(GameObject go)
     {

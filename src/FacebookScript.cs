@@ -120,11 +120,8 @@ public class FacebookScript : MonoBehaviour {
         if (FB.IsLoggedIn)
         {
             feedback.text = "SignIn successful. Loading game...";
-            //Get Current Access Token
-            var aTokem = AccessToken.CurrentAccessToken;
-
             buttonText.text = "Logged in ";
-            Debug.Log(aTokem.UserId);
+            Debug.Log(AccessToken.CurrentAccessToken.UserId);
 
 
             FB.API("/me?fileds=email,name", HttpMethod.GET, ShowUserInfo);

@@ -295,7 +295,7 @@ public class GameContollerOnline : MonoBehaviour {
 		messagePanels[idx].SetActive(true);
 		// Every message is also appended to the scrolling history, labelled with the sender's
 		// index, while the bubble hides after 10 seconds.
-		GameObject clone = Instantiate(messageTemplate, messageListView.gameObject.transform) as GameObject;
+		GameObject clone = Instantiate(messageTemplate, messageListView.gameObject.transform);
 		Text[] text = clone.GetComponentsInChildren<Text>();
 		text[0].text = string.Empty+playerId;
 		text[1].text = msg;
@@ -307,10 +307,9 @@ public class GameContollerOnline : MonoBehaviour {
 	/// </summary>
 	public Vector3 WorldToUI(Canvas canvas, Vector3 pos)
 	{
-		Vector2 vTemp;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform,pos, canvas.worldCamera, out vTemp);
-		Vector3 result = canvas.transform.TransformPoint(vTemp);
-		return result;
+		Vector2 localPoint;
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform,pos, canvas.worldCamera, out localPoint);
+		return canvas.transform.TransformPoint(localPoint);
 	}
 
 	/// <summary>

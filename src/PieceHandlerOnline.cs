@@ -81,7 +81,7 @@ public class PieceHandlerOnline : NetworkBehaviour
             for (int it = 1; it < 12; it++)
             {
                 path[i + it].x = path[i - it].x;
-                path[i + it].y = -1 * path[i - it].y; ;
+                path[i + it].y = -1 * path[i - it].y;
             }
             i += 12;
             path[i] = path[i - 1];
@@ -130,7 +130,7 @@ public class PieceHandlerOnline : NetworkBehaviour
             for (int n = 1; n < 12; n++)
             {
                 path[i + n].x = path[i - n].x;
-                path[i + n].y = -1 * path[i - n].y; ;
+                path[i + n].y = -1 * path[i - n].y;
             }
             i += 12;
             path[i] = path[i - 1];
@@ -179,7 +179,7 @@ public class PieceHandlerOnline : NetworkBehaviour
             for (int it = 1; it < 12; it++)
             {
                 path[i + it].x = -1 * path[i - it].x;
-                path[i + it].y = path[i - it].y; ;
+                path[i + it].y = path[i - it].y;
             }
             i += 12;
             path[i] = path[i - 1];

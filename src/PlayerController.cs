@@ -310,10 +310,9 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public bool DestroyApponant(Vector3 v)
     {
-        bool bol = false;
-        bol = GameObject.Find("GameController").GetComponent<GameContoller>().DesrtroyPiece(v, tag);
-        print(bol+"Returned!!!");
-        return bol;
+        bool destroyed = GameObject.Find("GameController").GetComponent<GameContoller>().DesrtroyPiece(v, tag);
+        print(destroyed+"Returned!!!");
+        return destroyed;
     }
 
     void Update()
