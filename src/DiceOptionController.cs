@@ -118,7 +118,7 @@ public class DiceOptionController : MonoBehaviour {
         {
             gameObject.transform.SetParent(parent);
         }
-        gameObject.transform.localScale = new Vector3(0, 0, 0);
+        gameObject.transform.localScale = Vector3.zero;
         gameObject.transform.localPosition = new Vector3(0, 5.85f, 0);
     }
 

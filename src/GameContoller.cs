@@ -320,7 +320,7 @@ public class GameContoller : MonoBehaviour {
 	/// </summary>
 	void AnimateWhileEnabeling(GameObject obj)
 	{
-		iTween.ScaleTo(obj, iTween.Hash("scale", new Vector3(1f, 1f, 1f),
+		iTween.ScaleTo(obj, iTween.Hash("scale", Vector3.one,
 			"time", aniTime,
 			"easetype", iTween.EaseType.easeOutBounce));
 	}

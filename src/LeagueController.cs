@@ -18,13 +18,13 @@ public class LeagueController : MonoBehaviour {
 
 	void AnimateWhileEnabeling(GameObject obj)
 	{
-		iTween.ScaleTo(obj, iTween.Hash("scale", new Vector3(1f, 1f, 1f),
+		iTween.ScaleTo(obj, iTween.Hash("scale", Vector3.one,
 			"time", aniTime,
 			"easetype", iTween.EaseType.easeOutBounce));
 	}
 	void AnimateWhileDisabling(GameObject obj)
 	{
-		iTween.ScaleTo(obj, iTween.Hash("scale", new Vector3(0f, 0f, 0f),
+		iTween.ScaleTo(obj, iTween.Hash("scale", Vector3.zero,
 			"time", aniTime,
 			"easetype", iTween.EaseType.easeOutBounce));
 	}
