@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Dice3DController : MonoBehaviour {
 
-	GameObject notDice;
+	GameObject callerDice;
 	Vector3[] rotations;
 	int dice;
 	void Start () {
@@ -50,17 +50,17 @@ public class Dice3DController : MonoBehaviour {
 
 		// The caller may be an offline or an online dice controller; whichever is attached gets
 		// the callback.
-		if(notDice.GetComponent<DiceController>() != null)
-			notDice.GetComponent<DiceController>().OnAnimationComplete();
+		if(callerDice.GetComponent<DiceController>() != null)
+			callerDice.GetComponent<DiceController>().OnAnimationComplete();
 		else
-			notDice.GetComponent<DiceControllerOnline>().OnAnimationComplete();
+			callerDice.GetComponent<DiceControllerOnline>().OnAnimationComplete();
 	}
 	public void RotateDice(int num, GameObject caller)
 	{
 		int numOfRandomRotations = 5;
 		
 		// The caller is stored so OnCompleteAnimation can reach it after the tweens.
-		notDice = caller;
+		callerDice = caller;
 		
 		dice = num;
 		
